@@ -72,14 +72,16 @@ namespace Wotsupdc.Code {
                 requestStream.Write(dataToPost, 0, dataToPost.Length);
                 requestStream.Close();
 
-                var httpResponse = (HttpWebResponse)request.GetResponse();
-                if (HttpStatusCode.OK == httpResponse.StatusCode
-                    || HttpStatusCode.Created == httpResponse.StatusCode
-                    || HttpStatusCode.Accepted == httpResponse.StatusCode) {
-                    return true;
-                } else {
-                    NotifyListers("Sending data failed: " + httpResponse.StatusCode);
-                    return false;
+                // Closing the response frees its connection; unclosed, the third post waits for one.
+                using (var httpResponse = (HttpWebResponse)request.GetResponse()) {
+                    if (HttpStatusCode.OK == httpResponse.StatusCode
+                        || HttpStatusCode.Created == httpResponse.StatusCode
+                        || HttpStatusCode.Accepted == httpResponse.StatusCode) {
+                        return true;
+                    } else {
+                        NotifyListers("Sending data failed: " + httpResponse.StatusCode);
+                        return false;
+                    }
                 }
             } catch (WebException e) {
                 NotifyListers("Error sending data: " + e.Message);
