@@ -36,11 +36,15 @@ namespace Wotsupdc.Tests {
         private static String Refresh(RatingsView view) {
             ((Button)view.Controls["refreshButton"]).PerformClick();
             var status = view.Controls["statusLabel"];
-            for (var until = DateTime.Now.AddSeconds(20); status.Text.StartsWith("Fetching") && DateTime.Now < until; ) {
+            PumpUntil(() => !status.Text.StartsWith("Fetching"));
+            return status.Text;
+        }
+
+        private static void PumpUntil(Func<bool> done) {
+            for (var until = DateTime.Now.AddSeconds(20); !done() && DateTime.Now < until; ) {
                 Application.DoEvents();
                 Thread.Sleep(10);
             }
-            return status.Text;
         }
 
         private static String[] Rows(RatingsView view, String listName) {
@@ -82,6 +86,41 @@ namespace Wotsupdc.Tests {
                 WriteTempReplay();
                 Assert.Equal("Error communicating with server", Refresh(view));
                 Assert.Single(server.Bodies);
+            }
+        }
+
+        [Fact]
+        public void AutoRefreshFetchesAtOnceAndItsButtonTogglesStartAndStop() {
+            WriteTempReplay();
+            using (var server = new TestServer())
+            using (var view = OpenView()) {
+                server.Reply = "[{\"Designation\": \"1\", \"ParticipationList\": [{\"UserName\": \"alpha\", \"rating\": 1800, \"ratingsDeviation\": 60}]},"
+                    + "{\"Designation\": \"2\", \"ParticipationList\": [{\"UserName\": \"charlie\", \"rating\": 900, \"ratingsDeviation\": 60}]}]";
+                var button = (Button)view.Controls["autoRefreshButton"];
+
+                button.PerformClick();
+                Assert.Equal("Stop auto refresh", button.Text);
+                PumpUntil(() => view.Controls["statusLabel"].Text == "Idle" && ((ListView)view.Controls["team2ListView"]).Items.Count > 0);
+                Assert.Single(server.Bodies);
+                Assert.Single(Rows(view, "team1ListView"));
+                Assert.Single(Rows(view, "team2ListView"));
+
+                button.PerformClick();
+                Assert.Equal("Start auto refresh", button.Text);
+            }
+        }
+
+        [Fact]
+        public void DismissKeepsUserNameAndReplayDirectoryForTheNextStart() {
+            using (var view = OpenView()) {
+                ((Button)view.Controls["dismissButton"]).PerformClick();
+                Assert.False(view.Visible);
+            }
+
+            Properties.Settings.Default.Reload();
+            using (var view = new RatingsView()) {
+                Assert.Equal(folder, view.Controls["replayDirTextBox"].Text);
+                Assert.Equal("alpha", view.Controls["userNameTextBox"].Text);
             }
         }
     }
