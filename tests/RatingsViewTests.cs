@@ -10,6 +10,12 @@ using Xunit;
 namespace Wotsupdc.Tests {
     public class RatingsViewTests : InTempFolder {
         private const String Header = "{\"vehicles\": {\"1\": {\"name\": \"alpha\", \"team\": 1}, \"2\": {\"name\": \"charlie\", \"team\": 2}}}";
+        private const String TwoTeams = "[{\"Designation\": \"1\", \"ParticipationList\": ["
+            + "{\"UserName\": \"alpha\", \"WgUserId\": \"501\", \"rating\": 2100, \"ratingsDeviation\": 50},"
+            + "{\"UserName\": \"bravo\", \"rating\": 1500, \"ratingsDeviation\": 100}]},"
+            + "{\"Designation\": \"2\", \"ParticipationList\": ["
+            + "{\"UserName\": \"charlie\", \"rating\": 0, \"ratingsDeviation\": 0},"
+            + "{\"UserName\": \"delta\", \"rating\": 2100, \"ratingsDeviation\": 300}]}]";
 
         private RatingsView OpenView() {
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
@@ -59,12 +65,7 @@ namespace Wotsupdc.Tests {
             WriteTempReplay();
             using (var server = new TestServer())
             using (var view = OpenView()) {
-                server.Reply = "[{\"Designation\": \"1\", \"ParticipationList\": ["
-                    + "{\"UserName\": \"alpha\", \"WgUserId\": \"501\", \"rating\": 2100, \"ratingsDeviation\": 50},"
-                    + "{\"UserName\": \"bravo\", \"rating\": 1500, \"ratingsDeviation\": 100}]},"
-                    + "{\"Designation\": \"2\", \"ParticipationList\": ["
-                    + "{\"UserName\": \"charlie\", \"rating\": 0, \"ratingsDeviation\": 0},"
-                    + "{\"UserName\": \"delta\", \"rating\": 2100, \"ratingsDeviation\": 300}]}]";
+                server.Reply = TwoTeams;
 
                 Assert.Equal("Idle", Refresh(view));
 
@@ -94,16 +95,15 @@ namespace Wotsupdc.Tests {
             WriteTempReplay();
             using (var server = new TestServer())
             using (var view = OpenView()) {
-                server.Reply = "[{\"Designation\": \"1\", \"ParticipationList\": [{\"UserName\": \"alpha\", \"rating\": 1800, \"ratingsDeviation\": 60}]},"
-                    + "{\"Designation\": \"2\", \"ParticipationList\": [{\"UserName\": \"charlie\", \"rating\": 900, \"ratingsDeviation\": 60}]}]";
+                server.Reply = TwoTeams;
                 var button = (Button)view.Controls["autoRefreshButton"];
 
                 button.PerformClick();
                 Assert.Equal("Stop auto refresh", button.Text);
                 PumpUntil(() => view.Controls["statusLabel"].Text == "Idle" && ((ListView)view.Controls["team2ListView"]).Items.Count > 0);
                 Assert.Single(server.Bodies);
-                Assert.Single(Rows(view, "team1ListView"));
-                Assert.Single(Rows(view, "team2ListView"));
+                Assert.Equal(2, Rows(view, "team1ListView").Length);
+                Assert.Equal(2, Rows(view, "team2ListView").Length);
 
                 button.PerformClick();
                 Assert.Equal("Start auto refresh", button.Text);
