@@ -30,36 +30,38 @@ namespace Wotsupdc.Code {
 
         public void CollectData() {
             conn.Open();
-            NotifyListers("Locating files");
-            var foundFiles = FindFiles();
+            try {
+                NotifyListers("Locating files");
+                var foundFiles = FindFiles();
 
-            NotifyListers("Parsing files");
+                NotifyListers("Parsing files");
 
-            int processedCount = 0;
-            // Skips files already recorded and files that produce empty contents; only stored rows
-            // count toward the limit.
-            foreach (var foundFile in foundFiles) {
-                if (!IsFilePresent(foundFile)) {
-                    String contents = ParseBattleResultFile(foundFile);
+                int processedCount = 0;
+                // Skips files already recorded and files that produce empty contents; only stored rows
+                // count toward the limit.
+                foreach (var foundFile in foundFiles) {
+                    if (!IsFilePresent(foundFile)) {
+                        String contents = ParseBattleResultFile(foundFile);
 
-                    if (contents != null && contents.Length > 0) {
-                        bool result = RecordData(foundFile, contents, conn);
+                        if (contents != null && contents.Length > 0) {
+                            bool result = RecordData(foundFile, contents, conn);
 
-                        if (result) {
-                            processedCount++;
-                            NotifyListers(processedCount, null);
-                        }
+                            if (result) {
+                                processedCount++;
+                                NotifyListers(processedCount, null);
+                            }
 
-                        // stop processing if we hit this limit, planned submission endpoint has this limit
-                        if (processedCount >= 100) {
-                            break;
+                            // stop processing if we hit this limit, planned submission endpoint has this limit
+                            if (processedCount >= 100) {
+                                break;
+                            }
                         }
                     }
                 }
+                NotifyListers("Files parsed");
+            } finally {
+                conn.Close();
             }
-            NotifyListers("Files parsed");
-
-            conn.Close();
         }
 
         private IEnumerable<String> FindFiles() {
@@ -71,6 +73,7 @@ namespace Wotsupdc.Code {
             String base64Contents = System.Convert.ToBase64String(fileContents);
 
             String[] fileSpecificInfo = GetInfoFromFilePath(filePath);
+            if (fileSpecificInfo.Length < 2) return null; // not a userId;server folder, skip this file
 
             // The body is URL-encoded form data carrying the whole file as Base64, plus the user
             // id and server taken from the folder name.
@@ -83,7 +86,7 @@ namespace Wotsupdc.Code {
         /// <summary>
         /// The folder holding each file is named with Base32Url text that decodes to
         /// "userId;server". Decoding uses the system default code page, and a name without a
-        /// semicolon leaves the server index missing, which throws in the caller.
+        /// semicolon leaves the server index missing, and the caller skips that file.
         /// </summary>
         private String[] GetInfoFromFilePath(String filePath) {
             String[] toReturn = new String[2];

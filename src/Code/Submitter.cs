@@ -21,26 +21,27 @@ namespace Wotsupdc.Code {
         /// </summary>
         public void SubmitPendingData() {
             conn.Open();
+            try {
+                var dataToSend = LocateData();
+                int queueSize = dataToSend.Count;
+                NotifyListers(queueSize, null);
 
-            var dataToSend = LocateData();
-            int queueSize = dataToSend.Count;
-            NotifyListers(queueSize, null);
-
-            NotifyListers("Sending data");
-            // Posting one by one means a failure on one file does not stop the rest from being
-            // sent.
-            foreach (long fileNameId in dataToSend.Keys) {
-                bool successfulPost = SubmitData(dataToSend[fileNameId]);
-                if (successfulPost) {
-                    RecordSuccess(fileNameId);
-                    queueSize--;
-                    NotifyListers(queueSize, null);
+                NotifyListers("Sending data");
+                // Posting one by one means a failure on one file does not stop the rest from being
+                // sent.
+                foreach (long fileNameId in dataToSend.Keys) {
+                    bool successfulPost = SubmitData(dataToSend[fileNameId]);
+                    if (successfulPost) {
+                        RecordSuccess(fileNameId);
+                        queueSize--;
+                        NotifyListers(queueSize, null);
+                    }
                 }
+
+                NotifyListers("Data sent");
+            } finally {
+                conn.Close();
             }
-
-            NotifyListers("Data sent");
-
-            conn.Close();
         }
 
         private IDictionary<long, String> LocateData() {
@@ -53,6 +54,7 @@ namespace Wotsupdc.Code {
                 String data = (String)reader["data"];
                 toReturn.Add(id, data);
             }
+            reader.Close();
             return toReturn;
         }
 
