@@ -47,6 +47,13 @@ namespace Wotsupdc {
 
         private RatingsFetcher fetcher;
 
+        private Font bold;
+
+        /// <summary>
+        /// The last right-click menu, disposed when the next one is made.
+        /// </summary>
+        private ContextMenu userMenu;
+
         public RatingsView() {
             InitializeComponent();
             this.replayDirTextBox.Text = (string)Properties.Settings.Default["replaydir"];
@@ -112,6 +119,8 @@ namespace Wotsupdc {
         }
 
         private void fillTeamListView(ListView toFill, List<UserInfo> userInfoList) {
+            // A reply to an earlier, overlapping request may have filled the list already.
+            toFill.Items.Clear();
             foreach (UserInfo user in userInfoList) {
                 ListViewItem item = new ListViewItem(user.UserName);
                 item.SubItems.Add(user.rating.ToString());
@@ -120,7 +129,8 @@ namespace Wotsupdc {
                 // The row whose name exactly matches the entered user name is shown in bold; the
                 // match is case sensitive.
                 if (userNameTextBox.Text == user.UserName) {
-                    Font bold = new Font(item.Font, FontStyle.Bold);
+                    // One bold font serves every refresh rather than a new GDI font each time.
+                    if (bold == null) bold = new Font(item.Font, FontStyle.Bold);
                     item.Font = bold;
                 }
                 // The UserInfo is kept on the item so the right-click menu can find the account
@@ -215,7 +225,9 @@ namespace Wotsupdc {
                 }
             }
             if (e.Button == MouseButtons.Right && mouseOverItem != null) {
+                if (userMenu != null) userMenu.Dispose();
                 ContextMenu menu = GetUserContextMenu((UserInfo)mouseOverItem.Tag);
+                userMenu = menu;
                 menu.Show(teamListView, e.Location);
             }
         }
