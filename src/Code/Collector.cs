@@ -31,10 +31,10 @@ namespace Wotsupdc.Code {
         public void CollectData() {
             conn.Open();
             try {
-                NotifyListers("Locating files");
+                NotifyListeners("Locating files");
                 var foundFiles = FindFiles();
 
-                NotifyListers("Parsing files");
+                NotifyListeners("Parsing files");
 
                 int processedCount = 0;
                 // Skips files already recorded and files that produce empty contents; only stored rows
@@ -48,7 +48,7 @@ namespace Wotsupdc.Code {
 
                             if (result) {
                                 processedCount++;
-                                NotifyListers(processedCount, null);
+                                NotifyListeners(processedCount, null);
                             }
 
                             // stop processing if we hit this limit, planned submission endpoint has this limit
@@ -58,7 +58,7 @@ namespace Wotsupdc.Code {
                         }
                     }
                 }
-                NotifyListers("Files parsed");
+                NotifyListeners("Files parsed");
             } finally {
                 conn.Close();
             }
@@ -169,13 +169,13 @@ namespace Wotsupdc.Code {
             statusListeners.Add(listener);
         }
 
-        private void NotifyListers(String status) {
+        private void NotifyListeners(String status) {
             foreach (var listener in statusListeners) {
                 listener(0, status);
             }
         }
 
-        private void NotifyListers(int matchCount, String status) {
+        private void NotifyListeners(int matchCount, String status) {
             foreach (var listener in statusListeners) {
                 listener(matchCount, status);
             }

@@ -24,9 +24,9 @@ namespace Wotsupdc.Code {
             try {
                 var dataToSend = LocateData();
                 int queueSize = dataToSend.Count;
-                NotifyListers(queueSize, null);
+                NotifyListeners(queueSize, null);
 
-                NotifyListers("Sending data");
+                NotifyListeners("Sending data");
                 // Posting one by one means a failure on one file does not stop the rest from being
                 // sent.
                 foreach (long fileNameId in dataToSend.Keys) {
@@ -34,11 +34,11 @@ namespace Wotsupdc.Code {
                     if (successfulPost) {
                         RecordSuccess(fileNameId);
                         queueSize--;
-                        NotifyListers(queueSize, null);
+                        NotifyListeners(queueSize, null);
                     }
                 }
 
-                NotifyListers("Data sent");
+                NotifyListeners("Data sent");
             } finally {
                 conn.Close();
             }
@@ -81,12 +81,12 @@ namespace Wotsupdc.Code {
                         || HttpStatusCode.Accepted == httpResponse.StatusCode) {
                         return true;
                     } else {
-                        NotifyListers("Sending data failed: " + httpResponse.StatusCode);
+                        NotifyListeners("Sending data failed: " + httpResponse.StatusCode);
                         return false;
                     }
                 }
             } catch (WebException e) {
-                NotifyListers("Error sending data: " + e.Message);
+                NotifyListeners("Error sending data: " + e.Message);
                 return false;
             }
         }
@@ -103,13 +103,13 @@ namespace Wotsupdc.Code {
             statusListeners.Add(listener);
         }
 
-        private void NotifyListers(String status) {
+        private void NotifyListeners(String status) {
             foreach (var listener in statusListeners) {
                 listener(0, status);
             }
         }
 
-        private void NotifyListers(int matchCount, String status) {
+        private void NotifyListeners(int matchCount, String status) {
             foreach (var listener in statusListeners) {
                 listener(matchCount, status);
             }
