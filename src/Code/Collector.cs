@@ -13,7 +13,7 @@ namespace Wotsupdc.Code {
     class Collector {
         public delegate void StatusCallback(int matchCount, String status);
         /// <summary>
-        /// Not read anywhere in the code shown.
+        /// Not read anywhere.
         /// </summary>
         private DateTime lastCollection = DateTime.MinValue;
 
@@ -70,7 +70,7 @@ namespace Wotsupdc.Code {
 
         private String ParseBattleResultFile(String filePath) {
             byte[] fileContents = File.ReadAllBytes(filePath);
-            String base64Contents = System.Convert.ToBase64String(fileContents);
+            String base64Contents = Convert.ToBase64String(fileContents);
 
             String[] fileSpecificInfo = GetInfoFromFilePath(filePath);
             if (fileSpecificInfo.Length < 2) return null; // not a userId;server folder, skip this file
@@ -89,18 +89,15 @@ namespace Wotsupdc.Code {
         /// semicolon leaves the server index missing, and the caller skips that file.
         /// </summary>
         private String[] GetInfoFromFilePath(String filePath) {
-            String[] toReturn = new String[2];
             var playerDir = Path.GetDirectoryName(filePath);
             var parentDir = Path.GetDirectoryName(playerDir);
 
             var idServerB32 = playerDir.Substring(parentDir.Length + 1);
             var decoder = new MhanoHarkness.Base32Url(true);
             var idServerData = decoder.Decode(idServerB32);
-            System.Text.Encoding enc = System.Text.Encoding.Default;
-            var idServerStr = enc.GetString(idServerData);
+            var idServerStr = Encoding.Default.GetString(idServerData);
 
-            toReturn = idServerStr.Split(';');
-            return toReturn;
+            return idServerStr.Split(';');
         }
 
         /// <summary>
@@ -108,18 +105,18 @@ namespace Wotsupdc.Code {
         /// length-prefixed gameplay block that is capped at 1 MiB and must begin with a JSON array.
         /// </summary>
         private String ParseReplayFile(String filePath) {
-            FileStream fs = new System.IO.FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+            FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);
             BinaryReader reader = new BinaryReader(fs);
             reader.ReadInt64();
 
             Int32 headerLength = reader.ReadInt32();
             var headerBuffer = reader.ReadBytes(headerLength);
-            var headerText = System.Text.Encoding.Default.GetString(headerBuffer);
+            var headerText = Encoding.Default.GetString(headerBuffer);
 
             Int32 gameplayLength = reader.ReadInt32();
             if (gameplayLength <= 0 || gameplayLength > 1024 * 1024) return null; // something wrong here, dont attempt to process this
             var gameplayBuffer = reader.ReadBytes(gameplayLength);
-            var gameplayText = System.Text.Encoding.Default.GetString(gameplayBuffer);
+            var gameplayText = Encoding.Default.GetString(gameplayBuffer);
 
             if (!gameplayText.StartsWith("[{")) return null; // something wrong here, dont attempt to process this
 
