@@ -29,10 +29,10 @@ namespace Wotsupdc.Code {
                 NotifyListeners("Sending data");
                 // Posting one by one means a failure on one file does not stop the rest from being
                 // sent.
-                foreach (long fileNameId in dataToSend.Keys) {
-                    bool successfulPost = SubmitData(dataToSend[fileNameId]);
+                foreach (long replayfileId in dataToSend.Keys) {
+                    bool successfulPost = SubmitData(dataToSend[replayfileId]);
                     if (successfulPost) {
-                        RecordSuccess(fileNameId);
+                        RecordSuccess(replayfileId);
                         queueSize--;
                         NotifyListeners(queueSize, null);
                     }
