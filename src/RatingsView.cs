@@ -226,9 +226,8 @@ namespace Wotsupdc {
             }
             if (e.Button == MouseButtons.Right && mouseOverItem != null) {
                 if (userMenu != null) userMenu.Dispose();
-                ContextMenu menu = GetUserContextMenu((UserInfo)mouseOverItem.Tag);
-                userMenu = menu;
-                menu.Show(teamListView, e.Location);
+                userMenu = GetUserContextMenu((UserInfo)mouseOverItem.Tag);
+                userMenu.Show(teamListView, e.Location);
             }
         }
 
