@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Net;
+using System.Text;
 using System.Web;
 
 namespace Wotsupdc.Code {
@@ -32,7 +33,7 @@ namespace Wotsupdc.Code {
 
                 Int32 headerLength = reader.ReadInt32();
                 var headerBuffer = reader.ReadBytes(headerLength);
-                return System.Text.Encoding.Default.GetString(headerBuffer);
+                return Encoding.Default.GetString(headerBuffer);
             }
         }
 
